@@ -43,7 +43,6 @@ namespace TalneLor
 			"LEACHATE",
 			"MONITOR WELL",
 			"NEAR SLAB",
-			"OTHER",
 			"POTABLE WELL",
 			"RAD SAMPLE",
 			"SANITARY SEWER",
@@ -61,7 +60,8 @@ namespace TalneLor
 			"TEMP PILE",
 			"TEMP WELL",
 			"TEST PIT",
-			"WIPE"
+			"WIPE",
+			"OTHER"
 		};
         /// <summary>
         /// Adding an entry after "OTHER" changes which value unknown matrices fall back to.

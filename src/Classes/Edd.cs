@@ -36,8 +36,8 @@ namespace TalneLor.Classes
             this.ContEmail = "";
             this.Samples = new SampleCollection();
             this.Results = new ResultCollection();
-            // IsAir starts true, and Import only ever sets it to true.
-            this.IsAir = true;
+            // IsAir starts false, and Import sets it to true when results come from air.
+            this.IsAir = false;
         }
 
 

@@ -126,7 +126,7 @@ namespace TalneLor.Classes
             _fieldTranslationMatrix.Add("Coordmeth", "Coordinate Method");
             _fieldTranslationMatrix.Add("Coordnote", "Coordinate Note");
             _fieldTranslationMatrix.Add("DepToGwBef", "Depth GW Prior Purging");
-            _fieldTranslationMatrix.Add("DepToGWPos", "Depth GW After Purging");
+            _fieldTranslationMatrix.Add("DepToGwPos", "Depth GW After Purging");
             _fieldTranslationMatrix.Add("Screentop", "Depth top Well Screened");
             _fieldTranslationMatrix.Add("Screenbot", "Depth Bottom Well Screened");
             _fieldTranslationMatrix.Add("Wellpermit", "Well Permit");
@@ -162,8 +162,8 @@ namespace TalneLor.Classes
             FieldLengthMatrix.Add("QAQC", 15);
             FieldLengthMatrix.Add("Coordmeth", 15);
             FieldLengthMatrix.Add("Coordnote", 10);
-            FieldLengthMatrix.Add("DepToGWBef", 7);
-            FieldLengthMatrix.Add("DepToGWPos", 7);
+            FieldLengthMatrix.Add("DepToGwBef", 7);
+            FieldLengthMatrix.Add("DepToGwPos", 7);
             FieldLengthMatrix.Add("Screentop", 7);
             FieldLengthMatrix.Add("Screenbot", 7);
             FieldLengthMatrix.Add("Wellpermit", 20);
