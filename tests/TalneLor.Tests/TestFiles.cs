@@ -58,6 +58,9 @@ namespace TalneLor.Tests
         /// </summary>
         public static List<ProcessArgs> Run(Controller controller, ProcessArgs processArgs)
         {
+            // Completions then come on a pool thread, not to a window's message loop that no one
+            // pumps here.
+            SynchronizationContext.SetSynchronizationContext(null);
             List<ProcessArgs> ended = new List<ProcessArgs>();
             ManualResetEventSlim idle = new ManualResetEventSlim();
             Action<ProcessArgs> handler = a =>
