@@ -149,7 +149,6 @@ namespace TalneLor
             this.dgvSamples.ColumnAdded += new System.Windows.Forms.DataGridViewColumnEventHandler(this.dgvSamples_ColumnAdded);
             this.dgvSamples.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dgvSamples_CellFormatting);
             this.dgvSamples.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.Grid_CellValueChanged);
-            this.dgvSamples.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.Grid_UserDeletedRow);
             // 
             // tpResults
             // 
@@ -162,7 +161,6 @@ namespace TalneLor
             this.dgvResults.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgvResults.Name = "dgvResults";
             this.dgvResults.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.Grid_CellValueChanged);
-            this.dgvResults.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.Grid_UserDeletedRow);
             // 
             // MainForm
             // 
@@ -339,6 +337,10 @@ namespace TalneLor
                 this.pgDataset.SelectedObject = edd;
                 edd.Samples.AddingNew -= this.Samples_AddingNew;
                 edd.Samples.AddingNew += this.Samples_AddingNew;
+                edd.Samples.ListChanged -= this.Dataset_ListChanged;
+                edd.Samples.ListChanged += this.Dataset_ListChanged;
+                edd.Results.ListChanged -= this.Dataset_ListChanged;
+                edd.Results.ListChanged += this.Dataset_ListChanged;
                 this.dgvSamples.DataSource = edd.Samples;
                 this.dgvResults.DataSource = edd.Results;
                 this.Text = "TalneLor - " + this._controller.FileName;
@@ -401,9 +403,15 @@ namespace TalneLor
             this._controller.ChangeState = ObjectChangeState.Changed;
         }
 
-        private void Grid_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
+        /// <summary>
+        /// A row deleted in a grid changes the dataset.
+        /// </summary>
+        private void Dataset_ListChanged(object sender, ListChangedEventArgs e)
         {
-            this._controller.ChangeState = ObjectChangeState.Changed;
+            if (e.ListChangedType == ListChangedType.ItemDeleted)
+            {
+                this._controller.ChangeState = ObjectChangeState.Changed;
+            }
         }
 
         private void pgDataset_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)

@@ -111,6 +111,9 @@ namespace TalneLor.Tests
                     // The grid asks the list for a new row's item, as it does when a row is added.
                     Sample added = (Sample)((IBindingList)controller.Edd.Samples).AddNew();
                     Assert.Equal("SOIL", added.Matrix);
+                    Assert.Equal(ObjectChangeState.Unchanged, controller.ChangeState);
+                    controller.Edd.Samples.Remove(added);
+                    Assert.Equal(ObjectChangeState.Changed, controller.ChangeState);
                 }
             }
         }
