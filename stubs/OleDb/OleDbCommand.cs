@@ -46,7 +46,7 @@ namespace System.Data.OleDb
                 {
                     throw new InvalidOperationException("A width is required: " + text);
                 }
-                table.AddField(match.Groups[2].Value, type[0] == 'C' ? 'C' : type[0] == 'N' ? 'N' : 'D', type == "DATE" ? 8 : int.Parse(match.Groups[4].Value));
+                table.AddField(match.Groups[2].Value, type[0], type == "DATE" ? 8 : int.Parse(match.Groups[4].Value));
                 table.Save();
                 return 0;
             }
