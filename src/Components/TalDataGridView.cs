@@ -58,9 +58,9 @@ namespace TalneLor.Components
 
         protected override void OnCellFormatting(System.Windows.Forms.DataGridViewCellFormattingEventArgs e)
         {
-            // Highlighting only happens when the bound data exposes an IsDeleted column. Other
-            // grids are formatted as usual.
-            if (this.Columns.Contains("IsDeleted"))
+            // Highlighting only happens for data rows when the bound data exposes an IsDeleted
+            // column. Header cells (row -1) and other grids are formatted as usual.
+            if (e.RowIndex >= 0 && this.Columns.Contains("IsDeleted"))
             {
                 // Convert.ToBoolean turns a null or DBNull value into false, so such rows are left
                 // unhighlighted. A non-boolean string would throw.

@@ -182,6 +182,8 @@ namespace TalneLor.Tests
 
                 Assert.NotEqual(Color.LightPink, grid.BackColorOfRow(0));
                 Assert.Equal(Color.LightPink, grid.BackColorOfRow(1));
+                // .NET formats column header cells with row index -1.
+                Assert.NotEqual(Color.LightPink, grid.BackColorOfRow(-1));
             }
         }
     }
