@@ -180,8 +180,8 @@ namespace TalneLor.Classes
                                     {
                                         // Strings are cut to FieldLength before quotes are
                                         // doubled, so a cut value never ends in half of an escaped
-                                        // quote.
-                                        ins.Append(String.Format("'{0}',", val1.Substring(0, Math.Min(_fields[j].FieldLength, val1.Length)).Replace("'", "''")));
+                                        // quote. Memo text, whose length is ignored, is kept whole.
+                                        ins.Append(String.Format("'{0}',", (_fields[j].FieldType == typeof(long) ? val1 : val1.Substring(0, Math.Min(_fields[j].FieldLength, val1.Length))).Replace("'", "''")));
                                     }
                                 }
                                 ins.Length -= 1;
