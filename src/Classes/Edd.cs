@@ -492,8 +492,9 @@ namespace TalneLor.Classes
             string tempFileName = Path.ChangeExtension(fileName, ".tmp");
             string oldFileName = Path.ChangeExtension(fileName, ".old");
 
-            // Create directory if not exist.
-            if (!System.IO.Directory.Exists(Path.GetDirectoryName(fileName)))
+            // Create directory if not exist. A bare file name has no directory part and is saved
+            // in the current directory.
+            if (!String.IsNullOrEmpty(Path.GetDirectoryName(fileName)) && !System.IO.Directory.Exists(Path.GetDirectoryName(fileName)))
             {
                 System.IO.Directory.CreateDirectory(Path.GetDirectoryName ( fileName ) );
             }
