@@ -112,9 +112,9 @@ namespace TalneLor.Classes
         {
             string tableName = Path.GetFileName(_safeFileName);
             StringBuilder ins = new StringBuilder();
-            string val1 = "";
+            string value = "";
             // The date is only filled by TryParse, so this starting value is never written.
-            DateTime val2 = DateTime.Now;
+            DateTime date = DateTime.Now;
             try
             {
                 using (OleDbConnection conn = new OleDbConnection(string.Format(_formatConnectingString, Path.GetDirectoryName(_safeFileName))))
@@ -128,7 +128,7 @@ namespace TalneLor.Classes
                             {
                                 List<string> currRow = data[k];
                                 ins.Length = 0;
-                                ins.Append("INSERT INTO " + Path.GetFileName(_safeFileName) + " (");
+                                ins.Append("INSERT INTO " + tableName + " (");
                                 foreach (DbfField field in _fields)
                                 {
                                     ins.Append(GetSafeDbfFieldName(field.FieldName) + ",");
@@ -139,10 +139,10 @@ namespace TalneLor.Classes
                                 ins.Append(") VALUES (");
                                 for (int j = 0; j < _fields.Count; j++)
                                 {
-                                    val1 = currRow[j].Trim();
+                                    value = currRow[j].Trim();
                                     if (_fields[j].FieldType == typeof(int))
                                     {
-                                        if (String.IsNullOrEmpty(val1))
+                                        if (String.IsNullOrEmpty(value))
                                         {
                                             ins.Append("NULL,");
                                         }
@@ -151,7 +151,7 @@ namespace TalneLor.Classes
                                             // Numbers are cut to FieldLength characters before
                                             // they are checked. For example, "123456" in a
                                             // NUMERIC(4) column is stored as 1234.
-                                            string number = val1.Substring(0, Math.Min(_fields[j].FieldLength, val1.Length));
+                                            string number = value.Substring(0, Math.Min(_fields[j].FieldLength, value.Length));
                                             decimal parsed;
                                             // The value is placed unquoted in the SQL, so only
                                             // digits, one sign and one decimal point are let
@@ -167,9 +167,9 @@ namespace TalneLor.Classes
                                     {
                                         // Text that does not parse, including an empty value,
                                         // becomes NULL. Parsing follows the current culture.
-                                        if (DateTime.TryParse(val1, out val2))
+                                        if (DateTime.TryParse(value, out date))
                                         {
-                                            ins.Append(String.Format("#{0:yyyy-MM-dd}#,", val2));
+                                            ins.Append(String.Format("#{0:yyyy-MM-dd}#,", date));
                                         }
                                         else
                                         {
@@ -181,7 +181,7 @@ namespace TalneLor.Classes
                                         // Strings are cut to FieldLength before quotes are
                                         // doubled, so a cut value never ends in half of an escaped
                                         // quote. Memo text, whose length is ignored, is kept whole.
-                                        ins.Append(String.Format("'{0}',", (_fields[j].FieldType == typeof(long) ? val1 : val1.Substring(0, Math.Min(_fields[j].FieldLength, val1.Length))).Replace("'", "''")));
+                                        ins.Append(String.Format("'{0}',", (_fields[j].FieldType == typeof(long) ? value : value.Substring(0, Math.Min(_fields[j].FieldLength, value.Length))).Replace("'", "''")));
                                     }
                                 }
                                 ins.Length -= 1;
