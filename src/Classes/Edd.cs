@@ -225,7 +225,7 @@ namespace TalneLor.Classes
                 else
                 {
                     // Result file is a must.
-                    errorMessages.Add(String.Format("A Result file is required."));
+                    errorMessages.Add("A Result file is required.");
                 }
 
                 // IsAir property.
